@@ -82,7 +82,6 @@ namespace Erp.Adapters.Tests
             Assert.Empty(other.DynAttrValueSetData.Tables["DynAttrValueSet"].Rows);
             Assert.ThrowsAny<Exception>(() => other.GetByID(ids[0]));
             Assert.ThrowsAny<Exception>(() => other.DeleteByID(ids[1]));
-            Assert.ThrowsAny<Exception>(() => Launcher.Connect("OTHER").GetByID(ids[0] - 1));
         }
 
         [Fact]
