@@ -428,10 +428,18 @@ namespace Ice.Lib.Searches
 
             bool morePages;
             DataSet found;
-            if (opts.NamedSearch.SearchDSMode == SearchDataSetMode.ListMode)
-                found = adapter.OnGetList((string)whereClauses[opts.DataSetMode == DataSetMode.NoDataSet ? "BaseList" : opts.PrimaryTableName], opts, out morePages);
-            else
-                found = adapter.OnGetRows(opts, out morePages, tables.Select(t => (string)whereClauses[t.TableName]).ToArray());
+            try
+            {
+                if (opts.NamedSearch.SearchDSMode == SearchDataSetMode.ListMode)
+                    found = adapter.OnGetList((string)whereClauses[opts.DataSetMode == DataSetMode.NoDataSet ? "BaseList" : opts.PrimaryTableName], opts, out morePages);
+                else
+                    found = adapter.OnGetRows(opts, out morePages, tables.Select(t => (string)whereClauses[t.TableName]).ToArray());
+            }
+            catch (Exception ex)
+            {
+                Ice.Lib.ExceptionHandler.ExceptionBox.Show(ex);
+                return;
+            }
             ds.Clear();
             ds.Merge(found);
         }

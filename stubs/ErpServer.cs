@@ -277,6 +277,8 @@ namespace Erp.Proxy.BO
             Match by = Regex.Match(whereClause, @" BY (\w+)$");
             string filter = Regex.Replace(whereClause.Substring(0, whereClause.Length - by.Length), @"CONTAINS\((\w+),'((?:[^']|'')*)'\)",
                 m => string.Format("{0} LIKE '%{1}%'", m.Groups[1].Value, Regex.Replace(m.Groups[2].Value, @"[*%\[\]]", "[$0]")));
+            // as in SQL, a quoted number compares with a number column
+            filter = Regex.Replace(filter, @"(\w+) >= '(-?\d+)'", m => table.Columns[m.Groups[1].Value]?.DataType == typeof(int) ? m.Groups[1].Value + " >= " + m.Groups[2].Value : m.Value);
             return table.Select(OfCompany(filter), by.Success ? by.Groups[1].Value : "AttributeSetID");
         }
 

@@ -86,8 +86,9 @@ namespace Erp.Adapters.Tests
                 Find<Button>(form, "btnNewSearch").PerformClick();
                 Assert.Empty(Column(form, "ShortDescription"));
 
-                panel.txtSetDescription.Text = "Blue";
+                panel.txtStartWith1.Text = ids[1].ToString();
                 Find<Button>(form, "btnSearch").PerformClick();
+                Assert.Equal(new[] { "BLUE" }, Column(form, "ShortDescription"));
                 Find<Button>(form, "btnAdd").PerformClick();
             });
 
