@@ -118,19 +118,19 @@ namespace Erp.Adapters
                 //      second parameter is the Text that appears in the column header
                 //      third parameter is the width of the column in pixels
                 // ***
-                ArrayList theses = new ArrayList();
+                ArrayList searchColumns = new ArrayList();
                 EpiSearchColumn colShortDescription =           new EpiSearchColumn("ShortDescription",                      EpiString.GetString("ShortDescription"), 100);
                 EpiSearchColumn colDescription =           new EpiSearchColumn("Description",                      EpiString.GetString("Description"), 100);
                 EpiSearchColumn colAttributeSetID =           new EpiSearchColumn("AttributeSetID",                      EpiString.GetString("ID"), 70);
 
 
-                theses.AddRange(new object[] { colShortDescription, colDescription, colAttributeSetID});
-                for (int i = 0; i < theses.Count; i++)
+                searchColumns.AddRange(new object[] { colShortDescription, colDescription, colAttributeSetID});
+                for (int i = 0; i < searchColumns.Count; i++)
                 {
-                    if (i == theses.Count - 1)
-                        oSearchForm.SetEpiSearchColumn((Ice.Lib.Searches.EpiSearchColumn)theses[i], true); // this is the last one so indicate that
+                    if (i == searchColumns.Count - 1)
+                        oSearchForm.SetEpiSearchColumn((Ice.Lib.Searches.EpiSearchColumn)searchColumns[i], true); // this is the last one so indicate that
                     else
-                        oSearchForm.SetEpiSearchColumn((Ice.Lib.Searches.EpiSearchColumn)theses[i]);
+                        oSearchForm.SetEpiSearchColumn((Ice.Lib.Searches.EpiSearchColumn)searchColumns[i]);
                 }
             }
         }
