@@ -113,10 +113,9 @@ namespace Erp.Adapters
 
             if (!string.IsNullOrEmpty(setDescription))
             {
-				string temp = setDescription;
-                temp = temp.Replace("\r\n", "\n");				
-                temp = temp.Replace("'", "''");
-                AddToWhereClause(whereClauseBuilder, string.Format("CONTAINS(Description,'{0}')", temp));
+                setDescription = setDescription.Replace("\r\n", "\n");				
+                setDescription = setDescription.Replace("'", "''");
+                AddToWhereClause(whereClauseBuilder, string.Format("CONTAINS(Description,'{0}')", setDescription));
             }
 
             // Make sure there is SOME WHERE clause
